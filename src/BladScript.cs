@@ -115,7 +115,7 @@ public class BladScript : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D target)
     {
-        if (target.tag == "Bomb" && FreeProjectileDragging.instance.isDrag && !isDied)
+        if (target.tag == "Bomb" && ProjectileDragging.instance.isDrag && !isDied)
         {
             if (PlayerPrefs.GetInt("IsMusicOn") == 1)
             {

@@ -96,7 +96,7 @@ public class LifeBirdScript : MonoBehaviour
 
 
         // isDied makes each bird grant at most one life.
-        if (target.tag == "Bomb" && FreeProjectileDragging.instance.isDrag == true && isDied != true && gameObject.name != "LifeBird")
+        if (target.tag == "Bomb" && ProjectileDragging.instance.isDrag == true && isDied != true && gameObject.name != "LifeBird")
         {
 
             if (PlayerPrefs.GetInt("IsMusicOn") == 1)

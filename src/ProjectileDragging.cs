@@ -75,6 +75,7 @@ public class ProjectileDragging : MonoBehaviour
 
     void Start()
     {
+        SetUpLine();
     }
 
     /// <summary>

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// The free mode's controller. time is how long the round has run, in seconds of game time.
+/// </summary>
+public class FreeGamePlayController : MonoBehaviour
+{
+    public static FreeGamePlayController instant;
+    public float time;
+
+    private void Awake()
+    {
+        instant = this;
+    }
+
+    void Update()
+    {
+        time += Time.deltaTime;
+    }
+}
