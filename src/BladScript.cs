@@ -125,6 +125,7 @@ public class BladScript : MonoBehaviour
             // sway.
             this.GetComponent<CircleCollider2D>().isTrigger = false;
             this.GetComponent<Rigidbody2D>().isKinematic = true;
+            this.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
             isDied = true;
 
             

@@ -290,6 +290,7 @@ public class ProjectileDragging : MonoBehaviour
                     transform.transform.position = startPosition;
 
                     rigidbody2D.isKinematic = true;
+                    rigidbody2D.velocity = Vector2.zero;
                     // The launch destroyed the old joint, so a new one is added and reattached to
                     // tempObj with a fixed anchor. isKinematic keeps the ball at rest until the
                     // next drag.

@@ -79,9 +79,9 @@ public class TargetPlayerScript : MonoBehaviour
                     this.gameObject.transform.position = new Vector3(0, 0, 0);
                 }
 
-                // At or past a side edge the horizontal direction flips. Rotation then depends
+                // At or past a side edge a target heading outward turns back. Rotation then depends
                 // only on y's sign: 1 gives 0° and -1 gives 180°.
-                if (this.gameObject.transform.position.x >= leftBorder)
+                if (this.gameObject.transform.position.x >= leftBorder && transform.localScale.x > 0)
                 {
                     if (transform.localScale.x == 1)
                     {
@@ -115,7 +115,7 @@ public class TargetPlayerScript : MonoBehaviour
                         }
                     }
                 }
-                else if (this.gameObject.transform.position.x <= rightBorder)
+                else if (this.gameObject.transform.position.x <= rightBorder && transform.localScale.x < 0)
                 {
                     if (transform.localScale.x == 1)
                     {
@@ -309,6 +309,7 @@ public class TargetPlayerScript : MonoBehaviour
                 // A solid collider and kinematic body freeze the hazard where it was hit. It needs
                 // a PolygonCollider2D.
                 this.GetComponent<Rigidbody2D>().isKinematic = true;
+                this.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
                 isDied = true;
                 StartCoroutine(ShowGameOverPanel());
             }

@@ -150,6 +150,14 @@ public class LevelTests
         Engine.Run();
         Assert.Equal((-1.5f, -1.5f), (body.velocity.x, body.velocity.y));
 
+        // Far past a side edge a target turns back once, not every frame.
+        bird.position = new Vector3(9.5f, 0, bird.position.z);
+        Engine.Run();
+        Assert.Equal(-1.5f, body.velocity.x);
+        bird.position = new Vector3(-9.5f, 0, bird.position.z);
+        Engine.Run(2);
+        Assert.Equal(1.5f, body.velocity.x);
+
         bird.position = new Vector3(1, -10.5f, bird.position.z);
         Engine.Run();
         Assert.Equal(Vector3.zero, bird.position);

@@ -1,4 +1,4 @@
-// A plain stand-in for the Unity engine, not the engine: bodies move by their velocity, a dynamic one
+// A plain stand-in for the Unity engine, not the engine: bodies, kinematic ones too, move by their velocity, a dynamic one
 // also falls and is pulled by its springs. There is no collision finding: the caller delivers a
 // contact with gameObject.SendMessage("OnTriggerEnter2D", otherCollider).
 using System;
@@ -9,23 +9,12 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        bool kinematic;
-
-        /// <summary>A body made kinematic stops where it is.</summary>
-        public bool isKinematic
-        {
-            get => kinematic;
-            set
-            {
-                kinematic = value;
-                if (value)
-                    velocity = Vector2.zero;
-            }
-        }
+        /// <summary>A kinematic body keeps its velocity and moves by it, but neither falls nor is pulled.</summary>
+        public bool isKinematic;
 
         internal void Move(float seconds)
         {
-            if (!kinematic)
+            if (!isKinematic)
             {
                 velocity.y -= 9.81f * seconds;
                 foreach (SpringJoint2D spring in gameObject.components.OfType<SpringJoint2D>().Where(s => s.enabled && s.connectedBody != null))
