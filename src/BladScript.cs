@@ -42,19 +42,19 @@ public class BladScript : MonoBehaviour
         // Speed is banded by rounded absolute time: above 250 gives 5.5–6.5, above 200 gives
         // 4.5–5.5 and above 150 gives 3.5–5. Values 101–149 give 2.5–5, and anything else, exactly
         // 150 included, gives 1–4.
-        if (Mathf.Abs(Mathf.Round(FreeGamePlayController.instant.time)) > 250)
+        if (Mathf.Abs(Mathf.Round(FreeGamePlayController.instance.time)) > 250)
         {
             speed = UnityEngine.Random.Range(5.5f, 6.5f);
         }
-        else if (Mathf.Abs(Mathf.Round(FreeGamePlayController.instant.time)) > 200)
+        else if (Mathf.Abs(Mathf.Round(FreeGamePlayController.instance.time)) > 200)
         {
             speed = UnityEngine.Random.Range(4.5f, 5.5f);
         }
-        else if (Mathf.Abs(Mathf.Round(FreeGamePlayController.instant.time)) > 150)
+        else if (Mathf.Abs(Mathf.Round(FreeGamePlayController.instance.time)) > 150)
         {
             speed = UnityEngine.Random.Range(3.5f, 5.0f);
         }
-        else if (Mathf.Abs(Mathf.Round(FreeGamePlayController.instant.time)) < 150 && Mathf.Abs(Mathf.Round(FreeGamePlayController.instant.time)) > 100)
+        else if (Mathf.Abs(Mathf.Round(FreeGamePlayController.instance.time)) < 150 && Mathf.Abs(Mathf.Round(FreeGamePlayController.instance.time)) > 100)
         {
             speed = UnityEngine.Random.Range(2.5f, 5.0f);
         }

@@ -5,12 +5,12 @@ using UnityEngine;
 /// </summary>
 public class FreeGamePlayController : MonoBehaviour
 {
-    public static FreeGamePlayController instant;
+    public static FreeGamePlayController instance;
     public float time;
 
     private void Awake()
     {
-        instant = this;
+        instance = this;
     }
 
     void Update()

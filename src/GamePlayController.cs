@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class GamePlayController : MonoBehaviour
 {
-    public static GamePlayController instant;
+    public static GamePlayController instance;
     public Image[] BallImages;
     public int diedBirds;
     public bool isLevelCleared;
@@ -17,7 +17,7 @@ public class GamePlayController : MonoBehaviour
 
     private void Awake()
     {
-        instant = this;
+        instance = this;
         // "Ball" is the throw limit ProjectileDragging reads.
         PlayerPrefs.SetInt("Ball", BallImages.Length);
     }

@@ -29,9 +29,9 @@ public class LifeBirdScript : MonoBehaviour
         isDied = false;
         myBody = GetComponent<Rigidbody2D>();
         // Speed tier comes from the rounded round time, e.g. time 150 picks 3–6 and 250 picks 6–8.
-        if (Mathf.Abs(Mathf.Round(FreeGamePlayController.instant.time)) < 100)
+        if (Mathf.Abs(Mathf.Round(FreeGamePlayController.instance.time)) < 100)
             speed = UnityEngine.Random.Range(1f, 5f);
-        else if (Mathf.Abs(Mathf.Round(FreeGamePlayController.instant.time)) < 200)
+        else if (Mathf.Abs(Mathf.Round(FreeGamePlayController.instance.time)) < 200)
             speed = UnityEngine.Random.Range(3f, 6f);
         else
             speed = UnityEngine.Random.Range(6f, 8f);

@@ -258,7 +258,7 @@ public class ProjectileDragging : MonoBehaviour
         }
 
         // Time keeps running when the level is cleared.
-        if (!GamePlayController.instant.isLevelCleared)
+        if (!GamePlayController.instance.isLevelCleared)
             Time.timeScale = 0;
     }
 
@@ -273,9 +273,9 @@ public class ProjectileDragging : MonoBehaviour
                 isDrag = false;
 
                 // The guard keeps extra throws from indexing past BallImages.
-                if (countThrow < GamePlayController.instant.BallImages.Length)
+                if (countThrow < GamePlayController.instance.BallImages.Length)
                 {
-                    GamePlayController.instant.BallImages[countThrow].gameObject.SetActive(false);
+                    GamePlayController.instance.BallImages[countThrow].gameObject.SetActive(false);
                 }
                 countThrow++;
 

@@ -198,7 +198,7 @@ public class TargetPlayerScript : MonoBehaviour
         this.GetComponent<Rigidbody2D>().isKinematic = false;
         yield return StartCoroutine(CoroutineUtil.WaitForRealSecond(1.0f));
 
-        if (!GamePlayController.instant.isLevelCleared)
+        if (!GamePlayController.instance.isLevelCleared)
             Time.timeScale = 0;
     }
 
@@ -296,7 +296,7 @@ public class TargetPlayerScript : MonoBehaviour
                 ProjectileDragging.instance.tvScore.text = "" + score;
                 isDied = true;
                 // Only scoring targets count toward diedBirds.
-                GamePlayController.instant.diedBirds = GamePlayController.instant.diedBirds + 1;
+                GamePlayController.instance.diedBirds = GamePlayController.instance.diedBirds + 1;
                 StartCoroutine(PlayAnimation());
             }
             else if (this.gameObject.name == "Bird6" || this.gameObject.name == "Bird7" || this.gameObject.name == "Bird8" || this.gameObject.name == "Bird9" || this.gameObject.name == "Bird10")

@@ -174,7 +174,7 @@ public class LevelTests
         Level.Contact(bird, level.ball);
         Assert.Equal(("50", "50", true, "TextAnim"), (level.score.text, level.points.text, level.points.gameObject.activeSelf, level.points.GetComponent<Animator>().state));
         Assert.True(bird.GetComponent<AudioSource>().played);
-        Assert.Equal(1, GamePlayController.instant.diedBirds);
+        Assert.Equal(1, GamePlayController.instance.diedBirds);
 
         Engine.Run(2);
         Assert.Equal(2, bird.transform.rotation.eulerAngles.z);
@@ -196,7 +196,7 @@ public class LevelTests
         level.Pull(Screen(-6, -2.5f));
         Level.Contact(bird, level.ball);
         Level.Contact(bird, level.ball);
-        Assert.Equal(("10", 1), (level.score.text, GamePlayController.instant.diedBirds));
+        Assert.Equal(("10", 1), (level.score.text, GamePlayController.instance.diedBirds));
         Assert.False(bird.GetComponent<AudioSource>().played);
     }
 
@@ -245,10 +245,10 @@ public class LevelTests
         level.Pull(Screen(-6, -2.5f));
         Level.Contact(level.birds[0].gameObject, level.ball);
         Engine.Run();
-        Assert.False(GamePlayController.instant.isLevelCleared);
+        Assert.False(GamePlayController.instance.isLevelCleared);
         Level.Contact(level.birds[1].gameObject, level.ball);
         Engine.Run();
-        Assert.True(GamePlayController.instant.isLevelCleared);
+        Assert.True(GamePlayController.instance.isLevelCleared);
 
         Engine.Run(20);
         Level.Contact(level.ball, level.bottomWall);
