@@ -94,8 +94,7 @@ public class ProjectileDragging : MonoBehaviour
         //For optimisation
         maxStretchSqr = maxStretch * maxStretch;
         // circleRadius lets the band reach past the ball's centre to its far edge.
-        CircleCollider2D circleCollider2D = this.GetComponent<CircleCollider2D>();
-        circleRadius = circleCollider2D.radius;
+        circleRadius = this.GetComponent<CircleCollider2D>().radius;
     }
 
     public void TouchDown() //Mouse or finger click process goes here.
@@ -154,9 +153,6 @@ public class ProjectileDragging : MonoBehaviour
 
             //here we update each frame line to connect to the catapult and have the band when you realise the object band it will return to the center.
             LineRendererUpdate();
-        }
-        else
-        {
         }
     }
 
@@ -247,14 +243,14 @@ public class ProjectileDragging : MonoBehaviour
         yield return StartCoroutine(CoroutineUtil.WaitForRealSecond(1.0f));
         if (PlayerPrefs.HasKey("HighScore"))
         {
-            if (int.Parse(tvScore.text.ToString()) > PlayerPrefs.GetInt("HighScore"))
+            if (int.Parse(tvScore.text) > PlayerPrefs.GetInt("HighScore"))
             {
-                PlayerPrefs.SetInt("HighScore", int.Parse(tvScore.text.ToString()));
+                PlayerPrefs.SetInt("HighScore", int.Parse(tvScore.text));
             }
         }
         else
         {
-            PlayerPrefs.SetInt("HighScore", int.Parse(tvScore.text.ToString()));
+            PlayerPrefs.SetInt("HighScore", int.Parse(tvScore.text));
         }
 
         // Time keeps running when the level is cleared.
@@ -287,7 +283,7 @@ public class ProjectileDragging : MonoBehaviour
                 }
                 else if (countThrow < PlayerPrefs.GetInt("Ball"))
                 {
-                    transform.transform.position = startPosition;
+                    transform.position = startPosition;
 
                     rigidbody2D.isKinematic = true;
                     rigidbody2D.velocity = Vector2.zero;
@@ -299,8 +295,7 @@ public class ProjectileDragging : MonoBehaviour
                     spring = this.GetComponent<SpringJoint2D>();
                     spring.distance = 0.005f;
                     spring.frequency = 5f;  //this attach to the catapult give us the spring effect lower number give us more spring effect higher give more rigid effect.                                         
-                    Vector2 anchor = new Vector2(-0.27f, 0.63f);
-                    spring.connectedAnchor = anchor;
+                    spring.connectedAnchor = new Vector2(-0.27f, 0.63f);
                 }
             }
             else

@@ -61,22 +61,22 @@ public class TargetPlayerScript : MonoBehaviour
                 if (this.gameObject.transform.position.x >= (leftBorder + 5))
                 {
                     Debug.Log("Left Boarder Cross");
-                    this.gameObject.transform.position = new Vector3(0,0,0);
+                    this.gameObject.transform.position = Vector3.zero;
                 }
                 if (this.gameObject.transform.position.x <= (rightBorder - 5))
                 {
                     Debug.Log("Right Boarder Cross");
-                    this.gameObject.transform.position = new Vector3(0, 0, 0);
+                    this.gameObject.transform.position = Vector3.zero;
                 }
                 if (this.gameObject.transform.position.y >= (bottomBorder + 5))
                 {
                     Debug.Log("Bottom Boarder Cross");
-                    this.gameObject.transform.position = new Vector3(0, 0, 0);
+                    this.gameObject.transform.position = Vector3.zero;
                 }
                 if (this.gameObject.transform.position.y <= (topBorder - 5))
                 {
                     Debug.Log("Top Boarder Cross");
-                    this.gameObject.transform.position = new Vector3(0, 0, 0);
+                    this.gameObject.transform.position = Vector3.zero;
                 }
 
                 // At or past a side edge a target heading outward turns back. Rotation then depends
@@ -268,7 +268,7 @@ public class TargetPlayerScript : MonoBehaviour
                 // The running score lives only in the shared tvScore text: it is parsed, raised
                 // and written back, so 40 plus Bird3 gives 90. A name outside Bird1–Bird5 adds
                 // nothing and shows the previous birdPoint.
-                score = int.Parse(ProjectileDragging.instance.tvScore.text.ToString());
+                score = int.Parse(ProjectileDragging.instance.tvScore.text);
                 switch (this.gameObject.name)
                 {
                     case "Bird1":
@@ -305,7 +305,7 @@ public class TargetPlayerScript : MonoBehaviour
                 {
                     audioSource.Play();
                 }
-                (this.gameObject.GetComponent<PolygonCollider2D>() as Collider2D).isTrigger = false;
+                this.gameObject.GetComponent<PolygonCollider2D>().isTrigger = false;
                 // A solid collider and kinematic body freeze the hazard where it was hit. It needs
                 // a PolygonCollider2D.
                 this.GetComponent<Rigidbody2D>().isKinematic = true;
