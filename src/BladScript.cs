@@ -20,7 +20,7 @@ public class BladScript : MonoBehaviour
     private float yPos;
     private Vector3 pos1, pos2;
     private float maxSpeed = 3.0f;
-    bool dirRight = true;
+    bool captureHeight = true;
 
     private void Awake()
     {
@@ -78,11 +78,11 @@ public class BladScript : MonoBehaviour
         else
         {
             
-            // dirRight acts as a once-only flag that captures the height at the moment of the hit.
-            if (dirRight)
+            // captureHeight stays true until the first frame after the hit takes the height.
+            if (captureHeight)
             {
                 yPos = this.transform.position.y;
-                dirRight = false;
+                captureHeight = false;
                 pos1 = new Vector3(-8.0f, yPos, 0.0f);
                 pos2 = new Vector3(12.0f, yPos, 0.0f);
             }
