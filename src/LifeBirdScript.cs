@@ -17,7 +17,7 @@ public class LifeBirdScript : MonoBehaviour
     [SerializeField]
     private Animator diedBirdAnim;
 
-    private float rightBorder, leftBorder, topBorder, bottomBorder;
+    private float leftBorder, rightBorder, bottomBorder, topBorder;
 
     private int angle;
 
@@ -37,10 +37,10 @@ public class LifeBirdScript : MonoBehaviour
             speed = UnityEngine.Random.Range(6f, 8f);
 
         var zDistance = (transform.position - Camera.main.transform.position).z;
-        rightBorder = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, zDistance)).x;
-        leftBorder = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, zDistance)).x;
-        topBorder = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, zDistance)).y;
-        bottomBorder = Camera.main.ViewportToWorldPoint(new Vector3(0, 1, zDistance)).y;
+        leftBorder = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, zDistance)).x;
+        rightBorder = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, zDistance)).x;
+        bottomBorder = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, zDistance)).y;
+        topBorder = Camera.main.ViewportToWorldPoint(new Vector3(0, 1, zDistance)).y;
     }
 
 

@@ -26,10 +26,10 @@ public class TargetPlayerScript : MonoBehaviour
     private GameObject gameOverPanel;
     [SerializeField]
     private bool isFlying;
-    private float rightBorder;
     private float leftBorder;
-    private float topBorder;
+    private float rightBorder;
     private float bottomBorder;
+    private float topBorder;
     private int angle;
 
     private void Start()
@@ -41,14 +41,12 @@ public class TargetPlayerScript : MonoBehaviour
         myBody = this.GetComponent<Rigidbody2D>();
         startPosition = this.transform.position;
 
-        // rightBorder holds the world x of viewport x 0 and leftBorder that of viewport x 1.
-        // topBorder holds the y of viewport y 0 and bottomBorder that of viewport y 1. The checks
-        // below use them that way.
+        // The borders are the camera view's edges in world units.
         float camDist = (transform.position - Camera.main.transform.position).z;
-        rightBorder = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, camDist)).x;
-        leftBorder = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, camDist)).x;
-        topBorder = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, camDist)).y;
-        bottomBorder = Camera.main.ViewportToWorldPoint(new Vector3(0, 1, camDist)).y;        
+        leftBorder = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, camDist)).x;
+        rightBorder = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, camDist)).x;
+        bottomBorder = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, camDist)).y;
+        topBorder = Camera.main.ViewportToWorldPoint(new Vector3(0, 1, camDist)).y;        
     }
 
     void Update()
@@ -58,30 +56,30 @@ public class TargetPlayerScript : MonoBehaviour
             if (isFlying)
             {
                 // More than 5 units past any edge, the target jumps back to the world origin.
-                if (this.gameObject.transform.position.x >= (leftBorder + 5))
+                if (this.gameObject.transform.position.x >= (rightBorder + 5))
                 {
-                    Debug.Log("Left Boarder Cross");
+                    Debug.Log("Right Border Cross");
                     this.gameObject.transform.position = Vector3.zero;
                 }
-                if (this.gameObject.transform.position.x <= (rightBorder - 5))
+                if (this.gameObject.transform.position.x <= (leftBorder - 5))
                 {
-                    Debug.Log("Right Boarder Cross");
+                    Debug.Log("Left Border Cross");
                     this.gameObject.transform.position = Vector3.zero;
                 }
-                if (this.gameObject.transform.position.y >= (bottomBorder + 5))
+                if (this.gameObject.transform.position.y >= (topBorder + 5))
                 {
-                    Debug.Log("Bottom Boarder Cross");
+                    Debug.Log("Top Border Cross");
                     this.gameObject.transform.position = Vector3.zero;
                 }
-                if (this.gameObject.transform.position.y <= (topBorder - 5))
+                if (this.gameObject.transform.position.y <= (bottomBorder - 5))
                 {
-                    Debug.Log("Top Boarder Cross");
+                    Debug.Log("Bottom Border Cross");
                     this.gameObject.transform.position = Vector3.zero;
                 }
 
                 // At or past a side edge a target heading outward turns back. Rotation then depends
                 // only on y's sign: 1 gives 0° and -1 gives 180°.
-                if (this.gameObject.transform.position.x >= leftBorder && transform.localScale.x > 0)
+                if (this.gameObject.transform.position.x >= rightBorder && transform.localScale.x > 0)
                 {
                     if (transform.localScale.x == 1)
                     {
@@ -115,7 +113,7 @@ public class TargetPlayerScript : MonoBehaviour
                         }
                     }
                 }
-                else if (this.gameObject.transform.position.x <= rightBorder && transform.localScale.x < 0)
+                else if (this.gameObject.transform.position.x <= leftBorder && transform.localScale.x < 0)
                 {
                     if (transform.localScale.x == 1)
                     {
