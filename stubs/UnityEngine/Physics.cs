@@ -1,6 +1,6 @@
-// A plain stand-in for the Unity engine, not the engine: bodies, kinematic ones too, move by their velocity, a dynamic one
-// also falls and is pulled by its springs. There is no collision finding: the caller delivers a
-// contact with gameObject.SendMessage("OnTriggerEnter2D", otherCollider).
+// A plain stand-in for the Unity engine, not the engine: bodies, kinematic ones too, move by their
+// velocity, and a dynamic one also falls and is pulled by its springs. There is no collision
+// finding: the caller delivers a contact with gameObject.SendMessage("OnTriggerEnter2D", otherCollider).
 using System;
 using System.Linq;
 
@@ -9,7 +9,9 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        /// <summary>A kinematic body keeps its velocity and moves by it, but neither falls nor is pulled.</summary>
+        /// <summary>
+        /// A kinematic body keeps its velocity and moves by it, but neither falls nor is pulled.
+        /// </summary>
         public bool isKinematic;
 
         internal void Move(float seconds)
